@@ -3,7 +3,8 @@ using Xunit;
 
 public class MenuTests : Game {
     static void OpenMenu() {
-        new GameObject("Menu").AddComponent<Menu>();
+        Host.Reset();
+        Host.Open(Host.sceneNames[0]);
         Host.Frame();
     }
 
@@ -21,14 +22,12 @@ public class MenuTests : Game {
         Assert.Equal("Loader", Host.level);
         Assert.Equal("Level1_Files", GlobalCode.levelLoad);
 
-        Host.Reset();
         OpenMenu();
         Host.keys.Add(KeyCode.Alpha4);
         Host.Frame();
         Assert.Equal("Loader", Host.level);
         Assert.Equal("Level4_Files", GlobalCode.levelLoad);
 
-        Host.Reset();
         OpenMenu();
         Host.keys.Add(KeyCode.Escape);
         Host.Frame();
@@ -44,7 +43,6 @@ public class MenuTests : Game {
         Assert.Equal("Level1_Files", GlobalCode.levelLoad);
         Assert.False(Host.quit);
 
-        Host.Reset();
         OpenMenu();
         Touch(400, 295);
         Host.Frame();

@@ -69,7 +69,7 @@ namespace UnityEngine {
         static void CopyFields(Object from, Object to, Dictionary<Object, Object> map) {
             for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType) {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }

@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+public class LoaderTests : Game {
+    [Fact]
+    public void LoaderRes_loads_one_stage_a_frame_and_PLAY_opens_Level() {
+        GlobalCode.levelLoad = "Level1_Files";
+        Host.Open(Host.sceneNames[1]);
+        Frames(4);
+        Assert.Equal("Level1_Objects_Map", GlobalCode.objectsFile.name);
+        Assert.Equal("Level1_Collide", GlobalCode.LevelCollide.name);
+        Assert.Empty(GlobalCode.objects);
+        Host.Frame();
+        Assert.Equal(21, GlobalCode.objects.Count);
+
+        LoadData();
+        Assert.Equal(12, GlobalCode.sounds.Count);
+        Assert.Equal(4, GlobalCode.materials.Count);
+        Assert.Equal(16 + 24 + 13 + 2, GlobalCode.Atlas.Count);
+        Assert.Equal(16 + 24, GlobalCode.objectShift);
+        Host.click = Drawn("Button", "PLAY").position.center;
+        Host.Frame();
+        Assert.Equal("Level", Host.level);
+    }
+
+    [Fact]
+    public void LoaderRes_shows_the_error_of_a_level_without_data_and_Escape_opens_Menu() {
+        LoadData("Level2_Files");
+        Assert.NotNull(Drawn("Box", "Error Load MapFile"));
+        Assert.Null(Drawn("Button", "PLAY"));
+        Host.keys.Add(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("Menu", Host.level);
+    }
+
+    [Fact]
+    public void Level_builds_its_panels_collision_mesh_and_width_and_places_the_objects() {
+        GameObject player = OpenLevel();
+        Transform level = GameObject.Find("Level").transform;
+        Assert.Equal(26, level.childCount);
+        Assert.NotNull(level.FindChild("Level_12"));
+        Assert.Equal(GlobalCode.objectShift + 13 + 1, level.FindChild("Level_Back_3").GetComponent<Sprite_mesh>().animFrame[0]);
+        Assert.Equal(16, level.GetComponent<MeshCollider>().sharedMesh.vertices.Length);
+        Assert.Equal(1064.96f, level.GetComponent<Level>().Weight);
+        Assert.NotNull(Drawn("Label", "60"));
+        Assert.NotNull(player);
+        Assert.Equal(14, GameObject.Find("Objects").transform.childCount);
+    }
+}

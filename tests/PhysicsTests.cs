@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+public class PhysicsTests : Game {
+    [Fact]
+    public void Player_lands_on_the_ground_jumps_only_when_grounded_runs_and_respawns_below() {
+        GameObject go = OpenLevel();
+        Player player = go.GetComponent<Player>();
+        Frames(30);
+        Assert.Equal(7.5f, go.transform.position.y, 2);
+        Assert.True(go.GetComponent<CharacterController>().isGrounded);
+
+        Host.keys.Add(KeyCode.Space);
+        Host.Frame();
+        float rising = player.Movie[1];
+        Host.Frame();
+        Assert.True(rising > 50 && player.Movie[1] < rising);
+        Assert.True(go.transform.position.y > 8);
+        Host.keys.Clear();
+        Frames(60);
+        Assert.Equal(7.5f, go.transform.position.y, 2);
+
+        Host.keys.Add(KeyCode.RightArrow);
+        Frames(30);
+        Host.keys.Clear();
+        Assert.True(go.transform.position.x > 20);
+
+        GameObject.Find("Level").GetComponent<MeshCollider>().enabled = false;
+        for (int i = 0; i < 60 && go.transform.position.x > 10; i++) Host.Frame();
+        Assert.Equal(new Vector3(10, 8, 0), go.transform.position);
+        Assert.True(GlobalCode.Lives < 3);
+    }
+
+    [Fact]
+    public void Vagon_drives_toward_its_waypoint_along_the_ground() {
+        LoadData();
+        Host.Reset();
+        Ground("(0.0, 0.0, 0.0);(100.0, 0.0, 0.0)");
+        Vagon vagon = Place<Vagon>("Vagon", new Vector3(10, 3.5f, 0));
+        vagon.Xposs.Add(40);
+        vagon.Activited(true);
+        Frames(120);
+        Assert.True(vagon.transform.position.x > 30);
+        Assert.InRange(vagon.transform.position.y, 2.5f, 4.5f);
+    }
+}
