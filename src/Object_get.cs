@@ -279,7 +279,7 @@ public class Object_get : MonoBehaviour {
 		
 		
 		lines.Add("END");
-		File.WriteAllLines(Application.dataPath+"/"+file,lines.ToArray());
+		File.WriteAllText(Application.dataPath+"/"+file,string.Join("\r\n",lines)+"\r\n");
 	}
 	/// <summary>
 	/// Compares references, so a target that is not a child comes out as -1.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,24 @@ public abstract class Game {
 
     protected static GUI.Call Drawn(string kind, string text) {
         return Host.guiCalls.Find(c => c.kind == kind && c.text == text);
+    }
+
+    /// <summary>What the editor does for a [ContextMenu] item.</summary>
+    protected static void Command(object target, string item) {
+        foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+            ContextMenu menu = m.GetCustomAttribute<ContextMenu>();
+            if (menu != null && menu.menuItem == item) {
+                m.Invoke(target, null);
+                return;
+            }
+        }
+        throw new MissingMethodException(item);
+    }
+
+    /// <summary>A data folder of the test's own, for what the editor tools write.</summary>
+    protected static string TempData() {
+        Application.dataPath = Directory.CreateTempSubdirectory().FullName;
+        return Application.dataPath;
     }
 
     /// <summary>Scene 1 loads the level's data until it offers PLAY.</summary>
