@@ -69,6 +69,16 @@ public abstract class Game {
         for (int i = 0; i < 60 && Drawn("Button", "PLAY") == null; i++) Host.Frame();
     }
 
+    /// <summary>An empty scene with the level's data loaded.</summary>
+    protected static void Stage() {
+        LoadData();
+        Host.Reset();
+    }
+
+    protected static void Near(Vector3 expected, Vector3 actual) {
+        Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
+    }
+
     /// <summary>The loaded level in scene 2, after its first frame.</summary>
     protected static GameObject OpenLevel() {
         LoadData();

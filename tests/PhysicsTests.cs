@@ -33,8 +33,7 @@ public class PhysicsTests : Game {
 
     [Fact]
     public void Vagon_drives_toward_its_waypoint_along_the_ground() {
-        LoadData();
-        Host.Reset();
+        Stage();
         Ground("(0.0, 0.0, 0.0);(100.0, 0.0, 0.0)");
         Vagon vagon = Place<Vagon>("Vagon", new Vector3(10, 3.5f, 0));
         vagon.Xposs.Add(40);
