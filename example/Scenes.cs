@@ -69,9 +69,10 @@ public static class Scenes {
         controller.radius = 1;
         controller.height = 3;
         player.AddComponent<AudioSource>();
+        // The touch flags are read in Player's Update and cleared in its LateUpdate, so Controller runs first.
+        player.AddComponent<Controller>().rects = new[] { new Rect(10, 390, 80, 80), new Rect(100, 390, 80, 80), new Rect(710, 390, 80, 80), new Rect(730, 10, 64, 64) };
         player.AddComponent<Player>();
         player.AddComponent<PlayerAdvenced>();
-        player.AddComponent<Controller>().rects = new[] { new Rect(10, 390, 80, 80), new Rect(100, 390, 80, 80), new Rect(710, 390, 80, 80), new Rect(730, 10, 64, 64) };
         Sprite("SpritePL", "PLayer").transform.parent = player.transform;
         yield return player;
 

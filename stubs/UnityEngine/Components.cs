@@ -151,9 +151,7 @@ namespace UnityEngine {
             p.z += motion.z;
             grounded = false;
             if (motion.y <= 0) {
-                Vector3 top = p + Vector3.up * halfHeight;
-                if (Physics.Cast(top, Vector3.down, height - motion.y, this, out RaycastHit hit)
-                    && hit.point.y + halfHeight >= p.y + motion.y) {
+                if (Physics.Cast(p, Vector3.down, halfHeight - motion.y, this, out RaycastHit hit)) {
                     motion.y = hit.point.y + halfHeight - p.y;
                     grounded = true;
                     hits.Add(hit);
