@@ -19,6 +19,7 @@ public class LoaderTests : Game {
         Assert.Equal(4, GlobalCode.materials.Count);
         Assert.Equal(16 + 24 + 13 + 2, GlobalCode.Atlas.Count);
         Assert.Equal(16 + 24, GlobalCode.objectShift);
+        Assert.Equal(790, Host.guiCalls[0].position.width);
         Host.click = Drawn("Button", "PLAY").position.center;
         Host.Frame();
         Assert.Equal("Level", Host.level);
