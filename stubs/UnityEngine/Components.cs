@@ -164,7 +164,7 @@ namespace UnityEngine {
             p.y += motion.y;
             transform.position = p;
             foreach (RaycastHit hit in hits) {
-                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit(this, hit));
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit(hit.collider));
             }
         }
     }
@@ -175,15 +175,9 @@ namespace UnityEngine {
     }
 
     public class ControllerColliderHit {
-        public readonly CharacterController controller;
         public readonly Collider collider;
-        public readonly Vector3 point;
 
-        internal ControllerColliderHit(CharacterController controller, RaycastHit hit) {
-            this.controller = controller;
-            collider = hit.collider;
-            point = hit.point;
-        }
+        internal ControllerColliderHit(Collider collider) { this.collider = collider; }
 
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }

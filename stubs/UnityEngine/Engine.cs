@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-    public enum KeyCode { None, Space, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Alpha1, Alpha2, Alpha3, Alpha4 }
+    public enum KeyCode { Space, Escape, LeftArrow, RightArrow, Alpha1, Alpha4 }
 
     public struct Touch {
         public int fingerId;
