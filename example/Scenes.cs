@@ -63,6 +63,11 @@ public static class Scenes {
         return go;
     }
 
+    static GameObject With<T>(GameObject go) where T : Component {
+        go.AddComponent<T>();
+        return go;
+    }
+
     static IEnumerable<GameObject> Prefabs() {
         GameObject player = new GameObject("PLayer");
         CharacterController controller = player.AddComponent<CharacterController>();
@@ -82,36 +87,20 @@ public static class Scenes {
         yield return Box(Sprite("Live"), 2, 2, true);
         yield return Box(Sprite("Key", "KeyItem"), 2, 2, true);
         yield return Box(Sprite("Lock_door1"), 2, 6, false);
-        GameObject cell = Box(Sprite("Cell"), 3, 3, false);
-        cell.AddComponent<Cell_create>();
-        yield return cell;
-        GameObject helix = Box(Sprite("Helix"), 2, 1, true);
-        helix.AddComponent<Helix>();
-        yield return helix;
-        GameObject button = Box(Sprite("Button"), 2, 1, true, "Trigger");
-        button.AddComponent<ButtonPress>();
-        yield return button;
-        GameObject platform = Box(Sprite("PlatformDynamic"), 8, 1, false);
-        platform.AddComponent<Platform>();
-        yield return platform;
-        GameObject next = Box(Sprite("Nextlevel"), 4, 6, true);
-        next.AddComponent<NextLVL>();
-        yield return next;
-        GameObject parents = Sprite("Parents");
-        parents.AddComponent<transfported>();
-        yield return parents;
+        yield return With<Cell_create>(Box(Sprite("Cell"), 3, 3, false));
+        yield return With<Helix>(Box(Sprite("Helix"), 2, 1, true));
+        yield return With<ButtonPress>(Box(Sprite("Button"), 2, 1, true, "Trigger"));
+        yield return With<Platform>(Box(Sprite("PlatformDynamic"), 8, 1, false));
+        yield return With<NextLVL>(Box(Sprite("Nextlevel"), 4, 6, true));
+        yield return With<transfported>(Sprite("Parents"));
         GameObject vagon = Box(Sprite("Vagon"), 6, 3, true);
         vagon.AddComponent<Vagon>().mask.value = 1 << GroundLayer;
         yield return vagon;
         yield return Box(Sprite("TNT"), 2, 2, false, "Damage");
         yield return Box(Sprite("Spikes"), 4, 1, true, "Damage");
         yield return Box(Sprite("Water"), 8, 4, true, "Water");
-        GameObject bomb = Sprite("Bomb");
-        bomb.AddComponent<DangerTimer>();
-        yield return bomb;
-        GameObject stone = Box(Sprite("Stone"), 3, 3, false, "Damage");
-        stone.AddComponent<Droped>();
-        yield return stone;
+        yield return With<DangerTimer>(Sprite("Bomb"));
+        yield return With<Droped>(Box(Sprite("Stone"), 3, 3, false, "Damage"));
 
         GameObject bridge = new GameObject("Most");
         bridge.AddComponent<Most>();
