@@ -13,7 +13,10 @@ public static class Scenes {
         basic.AddComponent<MeshFilter>();
         basic.AddComponent<MeshRenderer>();
         Host.Register("ObjectBasic", basic);
-        foreach (GameObject prefab in Prefabs()) Host.Register("Assets_Packed/Pref/" + prefab.name, prefab);
+        foreach (GameObject prefab in Prefabs()) {
+            Host.Register("Assets_Packed/Pref/" + prefab.name, prefab);
+            Host.Register("asset.unity3d/" + prefab.name, prefab);
+        }
         Host.AddScene("Menu", BuildMenu);
         Host.AddScene("Loader", BuildLoader);
         Host.AddScene("Level", BuildLevel);

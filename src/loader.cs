@@ -211,9 +211,9 @@ public class Loader : MonoBehaviour
                 if (loadIDpos == 2)
                 {
                     GlobalCode.Clear();
+                    error = "Load Objects";
                     LoadedNote(GlobalCode.levelLoad);
 
-                    error = "Load Objects";
                 }
 
                 if (loadIDpos == 3)

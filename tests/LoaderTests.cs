@@ -51,36 +51,48 @@ public class LoaderTests : Game {
 }
 
 public class BundleLoaderTests : Game {
-    static void OpenLoader() {
-        GlobalCode.levelLoad = "Level1_Files";
+    /// <summary>The loader of scene 1's bundle kind, after a bundle folder with the shipped Level1 data.</summary>
+    static void OpenLoader(string level) {
+        Application.dataPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "game", "Assets");
+        string bundle = Path.GetFullPath(GlobalCode.AssetbundleBaseURLnotFile + "asset.unity3d");
+        Directory.CreateDirectory(Path.Combine(bundle, "Assets_Packed"));
+        foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "Resources", "Assets_Packed")))
+            File.Copy(file, Path.Combine(bundle, "Assets_Packed", Path.GetFileName(file)));
+        File.Copy(Path.Combine(bundle, "Assets_Packed", "Level1_Files.txt"), Path.Combine(bundle, "Level1_Files.txt"));
+        GlobalCode.levelLoad = level;
         new GameObject("Loader").AddComponent<Loader>();
         Frames(40);
     }
 
     [Fact]
-    public void Loader_reads_the_level_from_the_bundle_folder_and_PLAY_opens_Level() {
-        Application.dataPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "game", "Assets");
-        string bundle = Path.GetFullPath(GlobalCode.AssetbundleBaseURLnotFile + "asset.unity3d");
-        foreach (string file in Directory.GetFiles(Path.Combine(DataPath, "Resources", "Assets_Packed"))) {
-            Directory.CreateDirectory(Path.Combine(bundle, "Assets_Packed"));
-            File.Copy(file, Path.Combine(bundle, "Assets_Packed", Path.GetFileName(file)));
-        }
-        File.Copy(Path.Combine(bundle, "Assets_Packed", "Level1_Files.txt"), Path.Combine(bundle, "Level1_Files.txt"));
-        OpenLoader();
+    public void Loader_reads_the_level_and_prefabs_from_the_bundle_folder_and_PLAY_opens_Level() {
+        OpenLoader("Level1_Files");
         Assert.Equal("Level1_Objects_Map", GlobalCode.objectsFile.name);
         Assert.Equal("Level1_Collide", GlobalCode.LevelCollide.name);
         Assert.Equal(24 + 13 + 2, GlobalCode.Atlas.Count);
         Assert.Equal(24, GlobalCode.objectShift);
-        Assert.NotNull(GlobalCode.assets);
+        Assert.Equal(21, GlobalCode.objects.Count);
         Host.click = Drawn("Button", "PLAY").position.center;
         Host.Frame();
         Assert.Equal("Level", Host.level);
+        Host.Frame();
+        Assert.Equal(14, GameObject.Find("Objects").transform.childCount);
+        Assert.NotNull(GameObject.Find("PLayer"));
+    }
+
+    [Fact]
+    public void Loader_shows_the_error_of_a_bundle_without_the_level_note() {
+        OpenLoader("Level2_Files");
+        Assert.NotNull(Drawn("Box", "Error Load MapFile"));
+        Assert.Null(Drawn("Button", "PLAY"));
     }
 
     [Fact]
     public void Loader_shows_the_download_error_of_a_missing_bundle() {
         Application.dataPath = Path.Combine(Directory.CreateTempSubdirectory().FullName, "game", "Assets");
-        OpenLoader();
+        GlobalCode.levelLoad = "Level1_Files";
+        new GameObject("Loader").AddComponent<Loader>();
+        Frames(40);
         Assert.Contains(Host.guiCalls, c => c.kind == "Box" && c.text.StartsWith("Couldn't open file"));
         Assert.Null(Drawn("Button", "PLAY"));
         Assert.Empty(GlobalCode.Atlas);

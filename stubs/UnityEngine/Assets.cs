@@ -9,21 +9,26 @@ namespace UnityEngine {
     /// <summary>The assets the host registered under a path, and the files under dataPath/Resources/.</summary>
     public static class Resources {
         public static Object Load(string path, Type systemTypeInstance) {
-            if (Host.assets.TryGetValue(path, out Object asset)) {
-                Object typed = AsType(asset, systemTypeInstance);
-                if (typed != null) return typed;
-            }
-            return AssetFiles.Load(Root, path, systemTypeInstance);
+            return Registered(path, systemTypeInstance) ?? AssetFiles.Load(Root, path, systemTypeInstance);
         }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance) {
+            return LoadAll(path, Path.Combine(Root, path), systemTypeInstance);
+        }
+
+        internal static Object Registered(string path, Type type) {
+            return Host.assets.TryGetValue(path, out Object asset) ? AsType(asset, type) : null;
+        }
+
+        /// <summary>The assets registered under path/ and the files in folder, by name.</summary>
+        internal static Object[] LoadAll(string path, string folder, Type type) {
             var found = new List<Object>();
             foreach (var pair in Host.assets) {
                 if (!pair.Key.StartsWith(path + "/")) continue;
-                Object typed = AsType(pair.Value, systemTypeInstance);
+                Object typed = AsType(pair.Value, type);
                 if (typed != null) found.Add(typed);
             }
-            found.AddRange(AssetFiles.LoadAll(Path.Combine(Root, path), systemTypeInstance));
+            found.AddRange(AssetFiles.LoadAll(folder, type));
             return found.OrderBy(o => o.name, StringComparer.Ordinal).ToArray();
         }
 
@@ -83,14 +88,17 @@ namespace UnityEngine {
         static int BigEndian(byte[] b, int at) { return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3]; }
     }
 
-    /// <summary>A folder read as an asset bundle.</summary>
+    /// <summary>A folder read as an asset bundle, with the assets the host registered under its file name.</summary>
     public class AssetBundle : Object {
         readonly string folder;
 
-        internal AssetBundle(string folder) { this.folder = folder; }
+        internal AssetBundle(string folder) {
+            this.folder = folder;
+            name = Path.GetFileName(folder);
+        }
 
-        public Object Load(string name, Type type) { return AssetFiles.Load(folder, name, type); }
-        public Object[] LoadAll(Type type) { return AssetFiles.LoadAll(folder, type).ToArray(); }
+        public Object Load(string name, Type type) { return Resources.Registered(this.name + "/" + name, type) ?? AssetFiles.Load(folder, name, type); }
+        public Object[] LoadAll(Type type) { return Resources.LoadAll(name, folder, type); }
 
         /// <summary>Frees nothing.</summary>
         public void Unload(bool unloadAllLoadedObjects) { }
