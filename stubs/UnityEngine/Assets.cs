@@ -63,7 +63,7 @@ namespace UnityEngine {
             foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories)) {
                 if (kinds.TryGetValue(Path.GetExtension(file), out Type kind) && type.IsAssignableFrom(kind)) found.Add(Read(file));
             }
-            return found.OrderBy(o => o.name, StringComparer.Ordinal).ToList();
+            return found;
         }
 
         static Object Read(string file) {
