@@ -10,6 +10,7 @@ public class DangerTimer : MonoBehaviour
 	public int mode = 0;
 	public float Timer = 8.0f;
 	public float Dis = 225.0f;
+	float TimerStart;
 	Camera cameraObj;
 	GameObject PL;
 	
@@ -21,6 +22,7 @@ public class DangerTimer : MonoBehaviour
 	
 		cameraObj = Camera.mainCamera;
 		PL = GameObject.Find("PLayer");
+		TimerStart = Timer;
 	
 	}
 	
@@ -68,19 +70,20 @@ public class DangerTimer : MonoBehaviour
 		
 			Timer -= Time.deltaTime;
 			
-			// Timer is not refilled here. If the player is still within Dis, the next frame
-			// re-arms with Timer already below zero.
+			// Timer is refilled to its starting value, so a player still within Dis re-arms a
+			// full countdown.
 			if(Timer < 0)
 			{
 				GlobalCode.Live(-32);
 				PL.GetComponent<PlayerAdvenced>().DamagedForce();
 				mode = 0;
+				Timer = TimerStart;
 			}
 			
 		}
 		else
 		{
-			if(Vector3.Distance(transform.position,PL.transform.position) < Dis)
+			if(PL && Vector3.Distance(transform.position,PL.transform.position) < Dis)
 			{
 				mode = 1;
 			}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public static class GlobalCode {
@@ -97,15 +98,15 @@ public static class GlobalCode {
                     Vector2 offset = Vector2.zero;
                     Name = line[i + 1].Remove(line[i + 1].Length - 1);
                     string[] rect = line[i + 2].Split(',');
-                    uvpos.x = float.Parse(rect[0]);
-                    uvpos.y = float.Parse(rect[1]);
-                    uvpos.width = float.Parse(rect[2]);
-                    uvpos.height = float.Parse(rect[3]);
+                    uvpos.x = float.Parse(rect[0], CultureInfo.InvariantCulture);
+                    uvpos.y = float.Parse(rect[1], CultureInfo.InvariantCulture);
+                    uvpos.width = float.Parse(rect[2], CultureInfo.InvariantCulture);
+                    uvpos.height = float.Parse(rect[3], CultureInfo.InvariantCulture);
                     rect = line[i + 3].Split(',');
-                    scale.x = float.Parse(rect[0]);
-                    scale.y = float.Parse(rect[1]);
-                    offset.x = float.Parse(rect[2]);
-                    offset.y = float.Parse(rect[3]);
+                    scale.x = float.Parse(rect[0], CultureInfo.InvariantCulture);
+                    scale.y = float.Parse(rect[1], CultureInfo.InvariantCulture);
+                    offset.x = float.Parse(rect[2], CultureInfo.InvariantCulture);
+                    offset.y = float.Parse(rect[3], CultureInfo.InvariantCulture);
                     // Binds the entry to the most recently added material. With no materials this
                     // gives -1, and GetAtlasMat will then throw.
                     ListAtlas.Add(new TextureAtlas(Name, (materials.Count - 1), uvpos, scale * scale_world, offset * scale_world));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -140,7 +141,7 @@ public class mesh2D {
 }
 [ExecuteInEditMode]
 public class Model_Gen : MonoBehaviour {
-    Transform[] objects;
+    Transform[] objects = new Transform[0];
     int prevchild;
     public TextAsset fileAsset = null;
     public string file = "level.txt";
@@ -148,7 +149,7 @@ public class Model_Gen : MonoBehaviour {
 
     private void OnDrawGizmos() {
 
-        // objects stays null until Update or Load runs, and in that case this foreach throws.
+        // objects stays empty until Update or Load fills it.
         foreach (Transform item in objects) {
             if (item != null) {
                 Transform old = null;
@@ -213,9 +214,9 @@ public class Model_Gen : MonoBehaviour {
         foreach (Transform item in objects) {
             vs.Add("[MESH]");
             for (int i = 0; i < item.childCount; i++) {
-                // Vector3.ToString gives "(x, y, z)", which is the form LoadS parses. It rounds to
-                // one decimal place, so saved points lose precision.
-                vs.Add((item.GetChild(i).position - transform.position).ToString());
+                // Vector3.ToString gives "(x, y, z)", which is the form LoadS parses. "R" keeps every
+                // digit that the point needs.
+                vs.Add((item.GetChild(i).position - transform.position).ToString("R"));
             }
         }
         vs.Add("[END]");
@@ -269,9 +270,8 @@ public class LevelCollide {
         Vector3 temp = Vector3.zero;
         string line = string.Empty;
         foreach (string item in add) {
-            // Drops the last character of every line, assuming "\r\n" endings. A line ending in
-            // "\n" only loses real data, and an empty line throws.
-            line = item.Remove(item.Length - 1);
+            // Drops the "\r" of "\r\n" endings, so lines ending in "\n" only read the same.
+            line = item.TrimEnd('\r');
             if (line == "[END]") {
                 break;
             }
@@ -281,13 +281,13 @@ public class LevelCollide {
             }
             else if (line.StartsWith("(") && line.EndsWith(")")) {
                 line = line.Remove(0, 1);
-                // float.Parse follows the current culture, so where the comma is the decimal mark
-                // the numbers are read differently.
-                temp[0] = float.Parse(line.Substring(0, line.IndexOf(",")));
+                // The numbers are read with the invariant culture's decimal point, whatever the
+                // machine's culture.
+                temp[0] = float.Parse(line.Substring(0, line.IndexOf(",")), CultureInfo.InvariantCulture);
                 line = line.Remove(0, line.IndexOf(",") + 1);
-                temp[1] = float.Parse(line.Substring(0, line.IndexOf(",")));
+                temp[1] = float.Parse(line.Substring(0, line.IndexOf(",")), CultureInfo.InvariantCulture);
                 line = line.Remove(0, line.IndexOf(",") + 1);
-                temp[2] = float.Parse(line.Substring(0, line.IndexOf(")")));
+                temp[2] = float.Parse(line.Substring(0, line.IndexOf(")")), CultureInfo.InvariantCulture);
                 Add(temp);
             }
         }
@@ -392,6 +392,9 @@ public class GenerateMesh : MonoBehaviour {
 
     [ContextMenu("Generate")]
     void Generated() {
+        // Before Start has run, Create makes the mesh and the collider that the points go to.
+        if (mdl == null) Create();
+        wrld = GetComponent<Model_Gen>();
         // Uses child index i both here and in Model_Gen.GeneratePos, so both must see the same
         // child order.
         for (int i = 0; i < transform.childCount; i++) {

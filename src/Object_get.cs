@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Builds this object's children from a level text and writes them back. The format is a prefab
@@ -46,9 +47,8 @@ public class Object_get : MonoBehaviour {
 		int n = 0;
 		
 		foreach (var line in lines) {
-			// Every line loses its last character, which expects the CR of CRLF endings. END must
-			// come before any empty line, since an empty line cannot be trimmed.
-			text = line.Remove(line.Length-1);
+			// Every line loses the CR of CRLF endings, so lines that end in LF only read the same.
+			text = line.TrimEnd('\r');
 			
 			// Clearing obj makes the next line be read as a child index.
 			if(text == "LOGIC"){ 
@@ -72,7 +72,7 @@ public class Object_get : MonoBehaviour {
 					
 					if(obj.name == "Helix"){
 						
-						obj.GetComponent<Helix>().Set(float.Parse(text));
+						obj.GetComponent<Helix>().Set(float.Parse(text,CultureInfo.InvariantCulture));
 						if(GlobalCode.EditorMode) obj.GetComponent<Helix>().enabled = false;
 					}
 					if(obj.name == "Button" || obj.name == "Button2"){
@@ -80,7 +80,7 @@ public class Object_get : MonoBehaviour {
 						// Button values are the multi-press flag, then the re-press time, then any
 						// number of target indexes.
 						if(n == 1)obj.GetComponent<ButtonPress>().myltyPress = bool.Parse(text);
-						if(n == 2)obj.GetComponent<ButtonPress>().rePresstime = float.Parse(text);
+						if(n == 2)obj.GetComponent<ButtonPress>().rePresstime = float.Parse(text,CultureInfo.InvariantCulture);
 						// Targets resolve as child positions of this transform, so Load expects it
 						// to start with no children.
 						if(n > 2)obj.GetComponent<ButtonPress>().Targets.Add(transform.GetChild(int.Parse(text)));
@@ -90,16 +90,16 @@ public class Object_get : MonoBehaviour {
 						n++;
 						if(n == 1)obj.GetComponent<Platform>().act = bool.Parse(text);
 						if(n == 2)obj.GetComponent<Platform>().cicle = bool.Parse(text);
-						if(n == 3)obj.GetComponent<Platform>().idvec = float.Parse(text);
-						if(n == 4)obj.GetComponent<Platform>().spd = float.Parse(text);
+						if(n == 3)obj.GetComponent<Platform>().idvec = float.Parse(text,CultureInfo.InvariantCulture);
+						if(n == 4)obj.GetComponent<Platform>().spd = float.Parse(text,CultureInfo.InvariantCulture);
 						// From the fifth value on, every line is another waypoint.
 						if(n >= 5)obj.GetComponent<Platform>().vectors3.Add(stringToVec(text));
 						if(GlobalCode.EditorMode) obj.GetComponent<Platform>().enabled = false;
 					}
 					if(obj.name == "Parents"){
 						n++;
-						if(n == 1) obj.GetComponent<transfported>().angle = float.Parse(text);
-						if(n == 2) obj.GetComponent<transfported>().speed = float.Parse(text);
+						if(n == 1) obj.GetComponent<transfported>().angle = float.Parse(text,CultureInfo.InvariantCulture);
+						if(n == 2) obj.GetComponent<transfported>().speed = float.Parse(text,CultureInfo.InvariantCulture);
 						if(n == 3) obj.GetComponent<transfported>().objects.Add(transform.GetChild(int.Parse(text)));
 						// After angle and speed, lines alternate object index and rotated flag,
 						// and n -= 2 returns to the index step. For the values 2, 8, 3, True, 5,
@@ -114,10 +114,10 @@ public class Object_get : MonoBehaviour {
 						n++;
 						if(n == 1) obj.GetComponent<Vagon>().activ = bool.Parse(text);
 						if(n == 2) obj.GetComponent<Vagon>().pos = int.Parse(text);
-						if(n == 3) obj.GetComponent<Vagon>().maxSpeed = float.Parse(text);
+						if(n == 3) obj.GetComponent<Vagon>().maxSpeed = float.Parse(text,CultureInfo.InvariantCulture);
 						if(n == 4) obj.GetComponent<Vagon>().mode = (Vagon.Setting) int.Parse(text);
 						if(n == 5) {
-							obj.GetComponent<Vagon>().Xposs.Add(float.Parse(text));
+							obj.GetComponent<Vagon>().Xposs.Add(float.Parse(text,CultureInfo.InvariantCulture));
 							// Holding n at 4 makes every value after the mode another X position.
 							n--;
 						}
@@ -162,19 +162,18 @@ public class Object_get : MonoBehaviour {
 	}
 	/// <summary>
 	/// Parses "(x, y, z)" as written by Vector3.ToString, so "(1.5, 2.0, 0.0)" gives (1.5, 2, 0).
-	/// float.Parse uses the current culture, so the file must be read under the same decimal
-	/// separator it was written with.
+	/// The numbers are read with the invariant culture's decimal point, as Save writes them.
 	/// </summary>
 	Vector3 stringToVec(string textT){
 		Vector3 pos1 = Vector3.zero;
 		
 		textT = textT.Remove(0,1);
 		
-		pos1[0] = float.Parse( textT.Substring(0,textT.IndexOf(",")) );
+		pos1[0] = float.Parse( textT.Substring(0,textT.IndexOf(",")),CultureInfo.InvariantCulture );
 		textT = textT.Remove(0,textT.IndexOf(",")+1);
-		pos1[1] = float.Parse( textT.Substring(0,textT.IndexOf(",")) );
+		pos1[1] = float.Parse( textT.Substring(0,textT.IndexOf(",")),CultureInfo.InvariantCulture );
 		textT = textT.Remove(0,textT.IndexOf(",")+1);
-		pos1[2] = float.Parse( textT.Substring(0,textT.IndexOf(")")) );
+		pos1[2] = float.Parse( textT.Substring(0,textT.IndexOf(")")),CultureInfo.InvariantCulture );
 		return pos1;
 	}
 	
@@ -195,15 +194,15 @@ public class Object_get : MonoBehaviour {
 					text = transform.GetChild(i).name;
 					lines.Add(text);
 				}
-				lines.Add(transform.GetChild(i).position.ToString());
+				lines.Add(transform.GetChild(i).position.ToString("R"));
 			}
 			
-			if(Get(transform.GetChild(i).name) > -1){
+			else if(Get(transform.GetChild(i).name) > -1){
 				if(transform.GetChild(i).name != text){
 					text = transform.GetChild(i).name;
 					lines.Add(text);
 				}
-				lines.Add(transform.GetChild(i).position.ToString());
+				lines.Add(transform.GetChild(i).position.ToString("R"));
 			}
 			// Every child is listed, so the indexes written below are child positions.
 			objects.Add(transform.GetChild(i));
@@ -221,7 +220,7 @@ public class Object_get : MonoBehaviour {
 			if(objects[logics[i]].name == "Button" || objects[logics[i]].name == "Button2"){
 				ButtonPress but = transform.GetChild(logics[i]).GetComponent<ButtonPress>();
 				lines.Add(but.myltyPress.ToString());
-				lines.Add(but.rePresstime.ToString());	
+				lines.Add(but.rePresstime.ToString(CultureInfo.InvariantCulture));	
 				for (int j=0; j<but.Targets.Count; j++) {
 					lines.Add( Get(objects, but.Targets[j]).ToString() );
 				}
@@ -231,16 +230,16 @@ public class Object_get : MonoBehaviour {
 				Platform pl = transform.GetChild(logics[i]).GetComponent<Platform>();
 				lines.Add(pl.act.ToString());
 				lines.Add(pl.cicle.ToString());
-				lines.Add(pl.idvec.ToString());
-				lines.Add(pl.spd.ToString());
+				lines.Add(pl.idvec.ToString(CultureInfo.InvariantCulture));
+				lines.Add(pl.spd.ToString(CultureInfo.InvariantCulture));
 				for (int j=0; j<pl.vectors3.Count;j++) {
-					lines.Add(pl.vectors3[j].ToString());
+					lines.Add(pl.vectors3[j].ToString("R"));
 				}
 			}
 			if(objects[logics[i]].name == "Parents"){
 				transfported prnt = transform.GetChild(logics[i]).GetComponent<transfported>();
-				lines.Add(prnt.angle.ToString());
-				lines.Add(prnt.speed.ToString());
+				lines.Add(prnt.angle.ToString(CultureInfo.InvariantCulture));
+				lines.Add(prnt.speed.ToString(CultureInfo.InvariantCulture));
 				for (int j=0; j<prnt.objects.Count; j++) {
 					lines.Add( Get(objects, prnt.objects[j]).ToString() );
 					// rotated is read at the same index as objects, so the two lists must have
@@ -250,16 +249,16 @@ public class Object_get : MonoBehaviour {
 			}
 			if(objects[logics[i]].name == "Helix"){
 				Helix hlx = transform.GetChild(logics[i]).GetComponent<Helix>();
-				lines.Add(hlx.Power.ToString());
+				lines.Add(hlx.Power.ToString(CultureInfo.InvariantCulture));
 			}
 			if(objects[logics[i]].name == "Vagon"){
 				Vagon vgn = transform.GetChild(logics[i]).GetComponent<Vagon>();
 				lines.Add(vgn.activ.ToString());
 				lines.Add(vgn.pos.ToString());
-				lines.Add(vgn.maxSpeed.ToString());
+				lines.Add(vgn.maxSpeed.ToString(CultureInfo.InvariantCulture));
 				lines.Add(((int)vgn.mode).ToString());
 				for (int j=0; j<vgn.Xposs.Count; j++) {
-					lines.Add(vgn.Xposs[j].ToString());
+					lines.Add(vgn.Xposs[j].ToString(CultureInfo.InvariantCulture));
 				}
 			}
 			if(objects[logics[i]].name == "Cell"){
@@ -270,7 +269,7 @@ public class Object_get : MonoBehaviour {
 				NextLVL NLVL = transform.GetChild(logics[i]).GetComponent<NextLVL>();
 				BoxCollider coll = transform.GetChild(logics[i]).GetComponent<BoxCollider>();
 				lines.Add(NLVL.LVL.ToString());
-				lines.Add(coll.size.ToString());
+				lines.Add(coll.size.ToString("R"));
 			}
 			
 			

@@ -86,9 +86,6 @@ public class Player : MonoBehaviour {
 			
 			Vector3 v = (platform.TransformPoint(lastcontact) - transform.position);
 			
-			v[0] += Movie[0] * Time.deltaTime;
-			v[1] += Movie[1] * Time.deltaTime;
-			
 			chr.Move(v);
 			
 			platform = null;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 //Асинхронная подгрузка
@@ -148,18 +149,18 @@ public class Loader : MonoBehaviour
 
                         string[] vek = pam[a + 2].Split(',');
 
-                        rect.x = float.Parse(vek[0]); //Координаты
-                        rect.y = float.Parse(vek[1]);
-                        rect.width = float.Parse(vek[2]); //Размер
-                        rect.height = float.Parse(vek[3]);
+                        rect.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Координаты
+                        rect.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
+                        rect.width = float.Parse(vek[2], CultureInfo.InvariantCulture); //Размер
+                        rect.height = float.Parse(vek[3], CultureInfo.InvariantCulture);
 
                         vek = pam[a + 3].Split(',');
 
-                        tex1.x = float.Parse(vek[0]); //Установка полей
-                        tex1.y = float.Parse(vek[1]);
+                        tex1.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Установка полей
+                        tex1.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
 
-                        tex2.x = float.Parse(vek[2]);
-                        tex2.y = float.Parse(vek[3]);
+                        tex2.x = float.Parse(vek[2], CultureInfo.InvariantCulture);
+                        tex2.y = float.Parse(vek[3], CultureInfo.InvariantCulture);
 
                         //Добавление элемента атласа
                         GlobalCode.Atlas.Add(new TextureAtlas(na, GlobalCode.materials.Count - 1, rect, tex1 * GlobalCode.scale_world, tex2 * GlobalCode.scale_world));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -54,6 +55,14 @@ public abstract class Game {
             }
         }
         throw new MissingMethodException(item);
+    }
+
+    /// <summary>A culture whose decimal mark is the comma, for the rest of the test.</summary>
+    protected static void CommaCulture() {
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
     }
 
     /// <summary>A data folder of the test's own, for what the editor tools write.</summary>

@@ -5,6 +5,7 @@ using Xunit;
 public class LoaderTests : Game {
     [Fact]
     public void LoaderRes_loads_one_stage_a_frame_and_PLAY_opens_Level() {
+        CommaCulture();
         GlobalCode.levelLoad = "Level1_Files";
         Host.Open(Host.sceneNames[1]);
         Frames(4);
@@ -19,6 +20,7 @@ public class LoaderTests : Game {
         Assert.Equal(4, GlobalCode.materials.Count);
         Assert.Equal(16 + 24 + 13 + 2, GlobalCode.Atlas.Count);
         Assert.Equal(16 + 24, GlobalCode.objectShift);
+        Assert.Equal(new Rect(0, 0, 0.03125f, 0.046875f), GlobalCode.Atlas[GlobalCode.GetAtlas("0")].Uvpos);
         Assert.Equal(790, Host.guiCalls[0].position.width);
         Host.click = Drawn("Button", "PLAY").position.center;
         Host.Frame();
@@ -66,11 +68,13 @@ public class BundleLoaderTests : Game {
 
     [Fact]
     public void Loader_reads_the_level_and_prefabs_from_the_bundle_folder_and_PLAY_opens_Level() {
+        CommaCulture();
         OpenLoader("Level1_Files");
         Assert.Equal("Level1_Objects_Map", GlobalCode.objectsFile.name);
         Assert.Equal("Level1_Collide", GlobalCode.LevelCollide.name);
         Assert.Equal(24 + 13 + 2, GlobalCode.Atlas.Count);
         Assert.Equal(24, GlobalCode.objectShift);
+        Assert.Equal(new Rect(0.125f, 0, 0.0244141f, 0.0244141f), GlobalCode.Atlas[GlobalCode.GetAtlas("Coin")].Uvpos);
         Assert.Equal(21, GlobalCode.objects.Count);
         Host.click = Drawn("Button", "PLAY").position.center;
         Host.Frame();

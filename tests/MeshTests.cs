@@ -4,6 +4,7 @@ using Xunit;
 public class MeshTests : Game {
     [Fact]
     public void AddToList_makes_entries_from_Texture_blocks_and_an_unknown_name_gives_entry_0() {
+        CommaCulture();
         Material material = new Material();
         GlobalCode.materials.Add(material);
         GlobalCode.AddToList(GlobalCode.Atlas, new TextAsset("Texture\r\nA\r\n0,0,0.5,0.25\r\n100,50,50,25\r\nOther\r\nTexture\r\nB\r\n0.5,0.5,0.5,0.5\r\n10,10,0,0\r\n"));
@@ -61,6 +62,8 @@ public class MeshTests : Game {
         GenerateMesh generate = go.AddComponent<GenerateMesh>();
         model.fileAsset = new TextAsset("[MESH]\r\n(0.0, 0.0, 0.0)\r\n(4.0, 0.0, 0.0)\r\n[MESH]\r\n(0.0, 3.0, 0.0)\r\n(1.0, 3.0, 0.0)\r\n(2.0, 3.0, 0.0)\r\n[END]\r\n");
         Command(model, "Load");
+        Command(generate, "Generate");
+        Assert.Equal(10, go.GetComponent<MeshCollider>().sharedMesh.vertices.Length);
         Host.Frame();
         Command(generate, "Generate");
         Mesh mesh = go.GetComponent<MeshCollider>().sharedMesh;

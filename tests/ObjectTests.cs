@@ -74,6 +74,8 @@ public class ObjectTests : Game {
         bomb.Timer = 0.05f;
         Frames(4);
         Assert.Equal(7, GlobalCode.Lives);
+        Frames(2);
+        Assert.Equal(7, GlobalCode.Lives);
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class PhysicsTests : Game {
         Host.keys.Add(KeyCode.RightArrow);
         Frames(30);
         Host.keys.Clear();
-        Assert.True(go.transform.position.x > 20);
+        Assert.InRange(go.transform.position.x, 20, 25);
 
         GameObject.Find("Level").GetComponent<MeshCollider>().enabled = false;
         for (int i = 0; i < 60 && go.transform.position.x > 10; i++) Host.Frame();

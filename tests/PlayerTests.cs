@@ -138,6 +138,8 @@ public class PlayerTests : Game {
     [Fact]
     public void Touch_sys_goes_through_Press_Check_Relase_and_None_and_measures_the_touch() {
         touch_sys touch = new touch_sys(1);
+        touch.Update();
+        Assert.Equal(TouchCheck.None, touch.Get_activ(0));
         touch.Set_rect(0, 100, 100, 200, 100);
         touch.Reset();
         Host.touches.Add(new Touch { fingerId = 3, position = new Vector2(250, Screen.height - 125), deltaPosition = new Vector2(40, 10) });

@@ -34,7 +34,7 @@ namespace TouchSystem
 			
 			Rect rect;
 			public TouchCheck active;
-			int id_touch;
+			int id_touch = -1;
 			
 			public Touch_Click()
 			{}

@@ -77,8 +77,12 @@ namespace UnityEngine {
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
-        public override string ToString() {
-            return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")";
+        public override string ToString() { return ToString("F1"); }
+
+        /// <summary>Each component in that format, with the invariant culture's decimal point.</summary>
+        public string ToString(string format) {
+            IFormatProvider c = System.Globalization.CultureInfo.InvariantCulture;
+            return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
         }
     }
 
