@@ -222,7 +222,7 @@ public class Model_Gen : MonoBehaviour {
         vs.Add("[END]");
         // Writes under Application.dataPath rather than into the TextAsset, so fileAsset only
         // shows the change after the asset is reimported.
-        System.IO.File.WriteAllText(Application.dataPath + "/" + fileN, string.Join("\r\n", vs) + "\r\n");
+        System.IO.File.WriteAllLines(Application.dataPath + "/" + fileN, vs.ToArray());
     }
 
     public Vector3[] GeneratePos(int ID) {

@@ -278,7 +278,7 @@ public class Object_get : MonoBehaviour {
 		
 		
 		lines.Add("END");
-		File.WriteAllText(Application.dataPath+"/"+file,string.Join("\r\n",lines)+"\r\n");
+		File.WriteAllLines(Application.dataPath+"/"+file,lines.ToArray());
 	}
 	/// <summary>
 	/// Compares references, so a target that is not a child comes out as -1.
