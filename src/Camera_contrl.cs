@@ -47,8 +47,8 @@ public class Camera_contrl : MonoBehaviour {
 		
 		GUITextureRend = GlobalCode.GetAtlasMat(GlobalCode.GetAtlas("sprite13_heart")).mainTexture;
 		
-		LiveTexture = GlobalCode.Atlas[(GlobalCode.GetAtlas("sprite13_heart"))].Uvpos;
-		KeyTexture = GlobalCode.Atlas[(GlobalCode.GetAtlas("Key"))].Uvpos;
+		LiveTexture = GlobalCode.Atlas[GlobalCode.GetAtlas("sprite13_heart")].Uvpos;
+		KeyTexture = GlobalCode.Atlas[GlobalCode.GetAtlas("Key")].Uvpos;
 		
 		LiverectPos = new Rect(5,5,768*LiveTexture.width,768*LiveTexture.height);
 		KeyrectPos = new Rect(5,5+768*LiveTexture.height,768*LiveTexture.width,768*LiveTexture.height);

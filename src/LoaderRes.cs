@@ -103,12 +103,11 @@ public class LoaderRes : MonoBehaviour {
 
         mat.name = file;
 
-        mat.mainTexture = (Texture)assetsTexture;
+        mat.mainTexture = assetsTexture;
 
         GlobalCode.materials.Add(mat);
 
-        TextAsset textasset;
-        textasset = (TextAsset)Resources.Load(file, typeof(TextAsset));
+        TextAsset textasset = (TextAsset)Resources.Load(file, typeof(TextAsset));
 
         if (!textasset)
         {

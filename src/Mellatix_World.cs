@@ -15,31 +15,28 @@ public class mesh2D {
 
     public mesh2D(Vector3 offSet, Vector2 scale) {
         msh = new Mesh();
-        // temp is the same array as the vert field, so scaling happens in place. A second
-        // constructor call on this instance would scale the already scaled corners again.
-        Vector3[] temp = vert;
-        for (int i = 0; i < temp.Length; i++) {
-            temp[i][0] *= scale[0];
-            temp[i][1] *= scale[1];
+        // Scales the corners of the vert field in place.
+        for (int i = 0; i < vert.Length; i++) {
+            vert[i][0] *= scale[0];
+            vert[i][1] *= scale[1];
             // In this constructor x is shifted by minus the offset and y by plus it, while
             // mesh2DAdd adds x and subtracts y.
-            temp[i][0] -= offSet[0];
-            temp[i][1] += offSet[1];
-            temp[i][2] += offSet[2];
+            vert[i][0] -= offSet[0];
+            vert[i][1] += offSet[1];
+            vert[i][2] += offSet[2];
         }
-        msh.vertices = temp;
+        msh.vertices = vert;
         msh.triangles = tria;
         msh.normals = norm;
         msh.uv = uv;
     }
     public mesh2D(Vector2 scale) {
         msh = new Mesh();
-        Vector3[] temp = vert;
-        for (int i = 0; i < temp.Length; i++) {
-            temp[i][0] *= scale[0];
-            temp[i][1] *= scale[1];
+        for (int i = 0; i < vert.Length; i++) {
+            vert[i][0] *= scale[0];
+            vert[i][1] *= scale[1];
         }
-        msh.vertices = temp;
+        msh.vertices = vert;
         msh.triangles = tria;
         msh.normals = norm;
         msh.uv = uv;

@@ -31,13 +31,13 @@ public class Player : MonoBehaviour {
 	
 	public Vector2[] speed = 
 	{
-		new Vector2(55,0+60), //Geound
-		new Vector2(10,0+7), //Water
+		new Vector2(55,60), //Geound
+		new Vector2(10,7), //Water
 	};
 	public Vector2[] speedFric = 
 	{
-		new Vector2(10,0+30),
-		new Vector2(4,0+2),
+		new Vector2(10,30),
+		new Vector2(4,2),
 	};
 	
 	public bool kinetic = true;
@@ -84,9 +84,7 @@ public class Player : MonoBehaviour {
 		if(platform){
 			
 			
-			Vector3 v = (platform.TransformPoint(lastcontact) - transform.position);
-			
-			chr.Move(v);
+			chr.Move(platform.TransformPoint(lastcontact) - transform.position);
 			
 			platform = null;
 			

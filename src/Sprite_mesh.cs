@@ -46,7 +46,7 @@ public class Sprite_mesh : MonoBehaviour {
 		if(animMode == animEnum.PingPong){
 			// Reverses animSpeed at either end, and reaching 0 continues from frame 1.
 			if(animN >= animFrame.Length) { animN = animFrame.Length-1; animSpeed *= -1;}
-			if(animN <= 0) { animN = 0+1;  animSpeed *= -1;}
+			if(animN <= 0) { animN = 1;  animSpeed *= -1;}
 		}
 		
 		// The float frame is truncated, so 2.9 shows frame 2.

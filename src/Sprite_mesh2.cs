@@ -18,7 +18,7 @@ public class Sprite_mesh2 : MonoBehaviour {
 	Vector2[] uv;
 	Vector2[] uvT;
 	public float ypos = 1;
-	Vector2 vpos = new Vector2 (0, 0);
+	Vector2 vpos = Vector2.zero;
 	public LayerMask mask;
 	public void Activited(){
 		activ = !activ;

@@ -5,7 +5,7 @@ public class Vagon : MonoBehaviour{
 	public bool activ;
 	Vector3 RayTo = Vector3.down*2.75f;
 	Vector3[] RayPos = new Vector3[]{new Vector3(2.5f,-1,0),new Vector3(-2.5f,-1,0)};
-	public Vector2 control = new Vector2(0,0);
+	public Vector2 control = Vector2.zero;
 	public enum Setting{Once,Cilce}
 	public Setting mode = Setting.Cilce;
 	public LayerMask mask;

@@ -115,12 +115,11 @@ public class Loader : MonoBehaviour
 
         mat.name = file;
 
-        mat.mainTexture = (Texture)assetsTexture;
+        mat.mainTexture = assetsTexture;
 
         GlobalCode.materials.Add(mat);
 
-        TextAsset textasset;
-        textasset = (TextAsset)assets.Load(file, typeof(TextAsset));
+        TextAsset textasset = (TextAsset)assets.Load(file, typeof(TextAsset));
 
         if (!textasset)
         {

@@ -74,9 +74,7 @@ namespace TouchSystem
 				{
 					if(id_touch == Input.touches[j].fingerId)
 					{
-						Vector2 ppp = Input.touches[j].position;
-						
-						pos.Set(ppp.x,Screen.height-Input.touches[j].position.y);
+						pos.Set(Input.touches[j].position.x,Screen.height-Input.touches[j].position.y);
 						break;
 					}
 				}
@@ -106,9 +104,7 @@ namespace TouchSystem
 					if(id_touch == Input.touches[j].fingerId)
 					{
 						
-						Vector2 ppp = Input.touches[j].position;
-						
-						pos.Set(ppp.x,Screen.height-Input.touches[j].position.y);
+						pos.Set(Input.touches[j].position.x,Screen.height-Input.touches[j].position.y);
 						
 						break;
 					}
@@ -192,9 +188,7 @@ namespace TouchSystem
 				
 				for(j=0;j<Input.touchCount;j++)
 				{
-					Vector2 ppp = Input.touches[j].position;
-					
-					pos.Set(ppp.x,Screen.height-Input.touches[j].position.y);
+					pos.Set(Input.touches[j].position.x,Screen.height-Input.touches[j].position.y);
 					
 					if(rect.Contains(pos))
 					{
