@@ -14,7 +14,7 @@ public class Player : MonoBehaviour {
 	public float HTspd = 0f;
 	
 	[HideInInspector]
-	public Vector2 Movie = Vector2.zero;
+	public Vector2 Velocity = Vector2.zero;
 	
 	/// <summary>
 	/// 0 is ground and 1 is water; it selects the entry in graviry, speed and speedFric.
@@ -62,22 +62,22 @@ public class Player : MonoBehaviour {
 		if(kinetic){
 			// Damping is per frame, not per second: on ground x loses 1/20 of its value each frame
 			// and y loses 1/90.
-			Movie[0] += (0-Movie[0])/(speedFric[mode][0] * 2);
-			Movie[1] += (0-Movie[1])/(speedFric[mode][1] * 3);
+			Velocity[0] += (0-Velocity[0])/(speedFric[mode][0] * 2);
+			Velocity[1] += (0-Velocity[1])/(speedFric[mode][1] * 3);
 		}
 		
 		if(Input.GetKey(KeyCode.Space) || TJump)
 			if(chr.isGrounded || mode == 1){
 			if(mode == 0)GetComponent<AudioSource>().PlayOneShot(GlobalCode.sounds[7]);
-			Movie[1] += speed[mode][1];
+			Velocity[1] += speed[mode][1];
 		}
 		
 		if(Input.GetKey(KeyCode.RightArrow) || TRight)
-			Movie[0] += (speed[mode][0]-Movie[0])/speedFric[mode][0];
+			Velocity[0] += (speed[mode][0]-Velocity[0])/speedFric[mode][0];
 		if(Input.GetKey(KeyCode.LeftArrow) || TLeft)
-			Movie[0] += (-speed[mode][0]-Movie[0])/speedFric[mode][0];
+			Velocity[0] += (-speed[mode][0]-Velocity[0])/speedFric[mode][0];
 		
-			Movie[0] += speed[mode][0]*HTspd/speedFric[mode][0];
+			Velocity[0] += speed[mode][0]*HTspd/speedFric[mode][0];
 			
 		// Moves the player by how far the last contact point travelled with the platform. platform
 		// is then cleared, so carrying needs a fresh hit every frame.
@@ -92,15 +92,15 @@ public class Player : MonoBehaviour {
 		}
 		
 		
-		Movie += graviry[mode] * Time.deltaTime;
-		chr.Move(Movie * Time.deltaTime);
+		Velocity += graviry[mode] * Time.deltaTime;
+		chr.Move(Velocity * Time.deltaTime);
 		if(chr.isGrounded){
 			// Zeroing vertical speed stops gravity building up while standing.
-			Movie[1] = 0;
+			Velocity[1] = 0;
 			
 			
 			//Applying
-			Movie[0] += (0-Movie[0])/(speedFric[mode][0] * 2);
+			Velocity[0] += (0-Velocity[0])/(speedFric[mode][0] * 2);
 		}
 		
 		if(transform.position.y < -1) ReSpawn();
@@ -117,7 +117,7 @@ public class Player : MonoBehaviour {
 		TRight = false;
 	}
 	public void JumpSet(float Vspd){
-		Movie[1] = Vspd;
+		Velocity[1] = Vspd;
 	}
 	/// <summary>
 	/// Costs one life here, plus one from Damaged when it is outside its cooldown. Damaged may
@@ -126,7 +126,7 @@ public class Player : MonoBehaviour {
 	public void ReSpawn(){
 		GetComponent<PlayerAdvenced>().Damaged();
 		platform = null;
-		Movie = Vector2.zero;
+		Velocity = Vector2.zero;
 		
 		transform.position = SpawnPos;
 		

@@ -36,8 +36,8 @@ public class PlayerAdvenced : MonoBehaviour {
 			damTime = Mathf.Max(0,damTime-Time.deltaTime);
 		}
 		
-		if(PL.Movie[0] > 0) lookTo = 0;
-		if(PL.Movie[0] < 0) lookTo = 1;
+		if(PL.Velocity[0] > 0) lookTo = 0;
+		if(PL.Velocity[0] < 0) lookTo = 1;
 		
 		// Eases the sprite yaw toward 0 or 180 degrees, and zero horizontal speed keeps the last
 		// facing.
@@ -125,7 +125,7 @@ public class PlayerAdvenced : MonoBehaviour {
 			// Only counts when the player is above the cell's origin.
 			if(pl.y > hit.transform.position.y){
 				
-				if(PL.Movie[1] < -5)
+				if(PL.Velocity[1] < -5)
 				srcsnd.PlayOneShot(GlobalCode.sounds[5]);
 				
 				hit.transform.GetComponent<Cell_create>().Damaged();

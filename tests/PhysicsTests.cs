@@ -12,9 +12,9 @@ public class PhysicsTests : Game {
 
         Host.keys.Add(KeyCode.Space);
         Host.Frame();
-        float rising = player.Movie[1];
+        float rising = player.Velocity[1];
         Host.Frame();
-        Assert.True(rising > 50 && player.Movie[1] < rising);
+        Assert.True(rising > 50 && player.Velocity[1] < rising);
         Assert.True(go.transform.position.y > 8);
         Host.keys.Clear();
         Frames(60);

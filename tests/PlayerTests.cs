@@ -42,7 +42,7 @@ public class PlayerTests : Game {
         Place<Helix>("Helix", p).Set(70);
         Host.Frame();
         Assert.True(platform.act);
-        Assert.True(player.Movie[1] > 60);
+        Assert.True(player.Velocity[1] > 60);
         Frames(5);
         Assert.True(go.transform.position.y > p.y + 4);
     }
@@ -100,7 +100,7 @@ public class PlayerTests : Game {
         Place<Transform>("Water", p);
         Host.Frame();
         Hold(KeyCode.Space, 1);
-        Assert.InRange(player.Movie[1], 1, 20);
+        Assert.InRange(player.Velocity[1], 1, 20);
         Place<NextLVL>("Nextlevel", go.transform.position);
         Host.Frame();
         Assert.Equal("TBC", Host.level);
