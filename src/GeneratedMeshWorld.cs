@@ -74,9 +74,9 @@ public class GeneratedMeshWorld
 		
 		}
 
-		// The appended indices are shifted by the existing vertex count inside multyple.
-		msh.vertices = multyple(msh.vertices,poss);
-		msh.triangles = multyple(msh.triangles,tri);
+		// The appended indices are shifted by the existing vertex count inside join.
+		msh.vertices = join(msh.vertices,poss);
+		msh.triangles = join(msh.triangles,tri);
 		
 		msh.RecalculateNormals();
 		
@@ -107,8 +107,8 @@ public class GeneratedMeshWorld
 		
 		}
 
-		msh.vertices = multyple(msh.vertices,poss);
-		msh.triangles = multyple(msh.triangles,tri);
+		msh.vertices = join(msh.vertices,poss);
+		msh.triangles = join(msh.triangles,tri);
 		
 		msh.RecalculateNormals();
 		
@@ -119,7 +119,7 @@ public class GeneratedMeshWorld
 		get {return msh;}
 	}
 	
-	Vector3[] multyple(Vector3[] vect3,Vector3[] vect3to)
+	Vector3[] join(Vector3[] vect3,Vector3[] vect3to)
 	{
 	
 		Vector3[] rVec = new Vector3[vect3.Length+vect3to.Length];
@@ -138,7 +138,7 @@ public class GeneratedMeshWorld
 	
 	}
 	
-Vector2[] multyple(Vector2[] vect3,Vector2[] vect3to)
+Vector2[] join(Vector2[] vect3,Vector2[] vect3to)
 	{
 	
 		Vector2[] rVec = new Vector2[vect3.Length+vect3to.Length];
@@ -157,7 +157,7 @@ Vector2[] multyple(Vector2[] vect3,Vector2[] vect3to)
 	
 	}
 	
-	int[] multyple(int[] tria,int[] triato)
+	int[] join(int[] tria,int[] triato)
 	{
 	
 		int[] rVec = new int[tria.Length+triato.Length];

@@ -48,7 +48,7 @@ public class mesh2D {
     /// Joins two arrays, with the first array's items first. Example: lengths 4 and 4 give an array
     /// of 8.
     /// </summary>
-    Vector3[] multyple(Vector3[] vect3, Vector3[] vect3to) {
+    Vector3[] join(Vector3[] vect3, Vector3[] vect3to) {
         Vector3[] temp = new Vector3[vect3.Length + vect3to.Length];
         for (int i = 0; i < temp.Length; i++) {
             if (i < vect3.Length) {
@@ -60,7 +60,7 @@ public class mesh2D {
         }
         return temp;
     }
-    Vector2[] multyple(Vector2[] vect3, Vector2[] vect3to) {
+    Vector2[] join(Vector2[] vect3, Vector2[] vect3to) {
         Vector2[] temp = new Vector2[vect3.Length + vect3to.Length];
         for (int i = 0; i < temp.Length; i++) {
             if (i < vect3.Length) {
@@ -72,7 +72,7 @@ public class mesh2D {
         }
         return temp;
     }
-    int[] multyple(int[] tria, int[] triato) {
+    int[] join(int[] tria, int[] triato) {
         int[] temp = new int[tria.Length + triato.Length];
         Debug.Log(tria.Length / 3);
         for (int i = 0; i < temp.Length; i++) {
@@ -126,10 +126,10 @@ public class mesh2D {
         }
         // Vertices must be set before triangles, because Mesh rejects triangle indices past the
         // current vertex count.
-        msh.vertices = multyple(msh.vertices, vert);
-        msh.triangles = multyple(msh.triangles, tria);
-        msh.normals = multyple(temp, norm);
-        msh.uv = multyple(tempuv, uv);
+        msh.vertices = join(msh.vertices, vert);
+        msh.triangles = join(msh.triangles, tria);
+        msh.normals = join(temp, norm);
+        msh.uv = join(tempuv, uv);
     }
 
     public Mesh mesh {
@@ -329,24 +329,24 @@ public class LevelCollide {
 public class GenerateMesh : MonoBehaviour {
 
     private Mesh meshWorld;
-    private GeneratedMeshWorld mdl;
-    private Model_Gen wrld;
+    private GeneratedMeshWorld world;
+    private Model_Gen model;
 
     public TextAsset fileAsset = null;
     [HideInInspector] public LevelCollide lvlcoll = new LevelCollide();
 
     void Start() {
-        wrld = GetComponent<Model_Gen>();
+        model = GetComponent<Model_Gen>();
         meshWorld = new Mesh();
-        mdl = new GeneratedMeshWorld();
+        world = new GeneratedMeshWorld();
         Load();
         for (int i = 0; i < lvlcoll.Get(); i++) {
             // Each point list becomes one piece of the collision mesh. The collider gets the mesh
             // only after every piece has been added.
-            mdl.MeshAdd(lvlcoll.Get(i));
+            world.MeshAdd(lvlcoll.Get(i));
         }
 
-        meshWorld = mdl.mesh;
+        meshWorld = world.mesh;
         meshWorld.name = "World";
 
         // Reuses an existing MeshCollider if there is one, so repeated calls do not stack
@@ -361,8 +361,8 @@ public class GenerateMesh : MonoBehaviour {
 
     public void Create() {
         meshWorld = new Mesh();
-        mdl = new GeneratedMeshWorld();
-        meshWorld = mdl.mesh;
+        world = new GeneratedMeshWorld();
+        meshWorld = world.mesh;
         meshWorld.name = "World";
         if (GetComponent<MeshCollider>()) {
             GetComponent<MeshCollider>().sharedMesh = meshWorld;
@@ -373,7 +373,7 @@ public class GenerateMesh : MonoBehaviour {
     }
 
     public void Set() {
-        meshWorld = mdl.mesh;
+        meshWorld = world.mesh;
         meshWorld.name = "World";
         if (GetComponent<MeshCollider>()) {
             GetComponent<MeshCollider>().sharedMesh = meshWorld;
@@ -384,18 +384,18 @@ public class GenerateMesh : MonoBehaviour {
     }
 
     public void Add(Vector3[] vec3s, Vector3 pos) {
-        mdl.MeshAdd(vec3s, pos);
+        world.MeshAdd(vec3s, pos);
     }
 
     [ContextMenu("Generate")]
     void Generated() {
         // Before Start has run, Create makes the mesh and the collider that the points go to.
-        if (mdl == null) Create();
-        wrld = GetComponent<Model_Gen>();
+        if (world == null) Create();
+        model = GetComponent<Model_Gen>();
         // Uses child index i both here and in Model_Gen.GeneratePos, so both must see the same
         // child order.
         for (int i = 0; i < transform.childCount; i++) {
-            mdl.MeshAdd(wrld.GeneratePos(i));
+            world.MeshAdd(model.GeneratePos(i));
         }
     }
 
