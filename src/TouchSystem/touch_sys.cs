@@ -20,7 +20,7 @@ namespace TouchSystem
 			
 			for(int i=0;i<N;i++)
 			{
-				touch_ID.Add(new Touch_Click());
+				buttons.Add(new Touch_Click());
 			}
 			
 		}
@@ -224,53 +224,53 @@ namespace TouchSystem
 		
 		}
 		
-		List<Touch_Click> touch_ID = new List<Touch_Click>();
+		List<Touch_Click> buttons = new List<Touch_Click>();
 		
 		public void Set_rect(int id,int x,int y,int w,int h) {
 			
-			touch_ID[id].Set(x,y,w,h);
+			buttons[id].Set(x,y,w,h);
 			
 		}
 		
 		public void Set_rect(int id,Rect rect) {
 			
-			touch_ID[id].Set(rect);
+			buttons[id].Set(rect);
 			
 		}
 		
 		public Vector2 Get_vector(int id) {
 			
-			return touch_ID[id].GetVector();
+			return buttons[id].GetVector();
 			
 		}
 		
 		public Vector2 Get_delta(int id) {
 			
-			return touch_ID[id].GetDelta();
+			return buttons[id].GetDelta();
 			
 		}
 
 		public Vector2 Get_alpha(int id) {
 			
-			return touch_ID[id].GetAlpha();
+			return buttons[id].GetAlpha();
 			
 		}
 
 		public Vector2 Get_zetta(int id) {
 			
-			return touch_ID[id].GetZetta();
+			return buttons[id].GetZetta();
 			
 		}
 		
 		public TouchCheck Get_activ(int id) {
 			
-			return touch_ID[id].active;
+			return buttons[id].active;
 			
 		}
 		
 		public Rect Get_Rect(int id) {
 			
-			return touch_ID[id].Get_Rect();
+			return buttons[id].Get_Rect();
 			
 		}
 		
@@ -278,7 +278,7 @@ namespace TouchSystem
 		/// Call once per frame before Get_activ so that the states advance.
 		/// </summary>
 		public void Update() {
-			foreach (Touch_Click item in touch_ID) {
+			foreach (Touch_Click item in buttons) {
 				
 				item.Update();
 				
@@ -287,7 +287,7 @@ namespace TouchSystem
 		
 		public void Reset() {
 			
-			foreach (Touch_Click item in touch_ID) {
+			foreach (Touch_Click item in buttons) {
 				
 				item.Reset();
 				
