@@ -14,7 +14,7 @@ public class DangerTimer : MonoBehaviour
 	Camera cameraObj;
 	GameObject PL;
 	
-	Vector3 windowRect = Vector2.zero,pos = Vector3.zero;
+	Vector3 screenScale = Vector2.zero,pos = Vector3.zero;
 	
 	// Use this for initialization
 	void Start ()
@@ -60,10 +60,10 @@ public class DangerTimer : MonoBehaviour
 	void Update ()
 	{
 	
-		windowRect.x = (Screen.width/800f);
-		windowRect.y = (Screen.height/480f);
+		screenScale.x = (Screen.width/800f);
+		screenScale.y = (Screen.height/480f);
 		// Both operands are int, so the ratio is truncated: 800x480 gives 1 and 1280x720 gives 1.
-		windowRect.z = (Screen.width/Screen.height);
+		screenScale.z = (Screen.width/Screen.height);
 	
 		if(mode == 1)
 		{
@@ -125,7 +125,7 @@ public class DangerTimer : MonoBehaviour
 		
 		
 		// Shows Timer*60 truncated, so 8 seconds displays as 480.
-		DrawNumb(pos,4 * windowRect.z,((int)(Timer*60)).ToString());
+		DrawNumb(pos,4 * screenScale.z,((int)(Timer*60)).ToString());
 		
 	}
 	
