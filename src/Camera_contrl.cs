@@ -16,7 +16,7 @@ public class Camera_contrl : MonoBehaviour {
 	
 	Vector2 pos = new Vector2(30.7f,-5.0f);
 	
-	Vector3 windowRect = Vector2.zero,temp_pos = Vector3.zero;
+	Vector3 screenScale = Vector2.zero,temp_pos = Vector3.zero;
 	
 	int scores;
 	Texture GUITextureRend;
@@ -28,9 +28,9 @@ public class Camera_contrl : MonoBehaviour {
 	
 	void Start () {
 		
-		windowRect.x = (Screen.width/800f);
-		windowRect.y = (Screen.height/480f);
-		windowRect.z = (Screen.width/Screen.height);
+		screenScale.x = (Screen.width/800f);
+		screenScale.y = (Screen.height/480f);
+		screenScale.z = (Screen.width/Screen.height);
 		
 		// Ray through the bottom-left viewport corner. Its x offset from the camera is the
 		// half-width that keeps the view inside the level; minxx and maxxx get the same value.
@@ -43,7 +43,7 @@ public class Camera_contrl : MonoBehaviour {
 
 		
 		minx = 0;
-		maxx = GameObject.Find("Level").GetComponent<Level>().Weight;
+		maxx = GameObject.Find("Level").GetComponent<Level>().Width;
 		
 		GUITextureRend = GlobalCode.GetAtlasMat(GlobalCode.GetAtlas("sprite13_heart")).mainTexture;
 		
@@ -88,7 +88,7 @@ public class Camera_contrl : MonoBehaviour {
 		// Retried each frame while Level reports a width of zero.
 		if(maxx == 0)
 		{
-			maxx = GameObject.Find("Level").GetComponent<Level>().Weight;
+			maxx = GameObject.Find("Level").GetComponent<Level>().Width;
 		}
 		
 		Ray ray5= camera.ViewportPointToRay (Vector3.zero);
@@ -149,7 +149,7 @@ public class Camera_contrl : MonoBehaviour {
 	void OnGUI () {
 		
 		
-		DrawNumb(new Vector2(Screen.width/2,10*windowRect.y),5*windowRect.z,scores.ToString());
+		DrawNumb(new Vector2(Screen.width/2,10*screenScale.y),5*screenScale.z,scores.ToString());
 		
 		int j,i=1,k = 0;
 		

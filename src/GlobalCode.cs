@@ -128,7 +128,7 @@ public class TextureAtlas {
     /// then shifted by -Offset.
     /// </summary>
     private Vector3[] vertexpos = { Vector2.zero, Vector2.right, Vector2.up, Vector2.one };
-    private int[] tringles = { 0, 3, 1, 3, 0, 2 };
+    private int[] triangles = { 0, 3, 1, 3, 0, 2 };
     private Vector3[] normals = { Vector3.back, Vector3.back, Vector3.back, Vector3.back };
     private Vector2[] uvcord = { Vector2.zero, Vector2.right, Vector2.up, Vector2.one };
     public int materialID;
@@ -161,7 +161,7 @@ public class TextureAtlas {
         }
         mesh.name = Name;
         mesh.vertices = vertexpos;
-        mesh.triangles = tringles;
+        mesh.triangles = triangles;
         mesh.normals = normals;
         mesh.uv = uvcord;
     }
@@ -187,7 +187,7 @@ public class TextureAtlas {
         }
         mesh.name = Name;
         mesh.vertices = vertexpos;
-        mesh.triangles = tringles;
+        mesh.triangles = triangles;
         mesh.normals = normals;
         mesh.uv = uvcord;
     }
@@ -216,8 +216,8 @@ public class Level : MonoBehaviour {
     public int shiftToTexLevel = 0;
     GameObject pref;
     Transform objP;
-    [HideInInspector] public float Weight = 0;
-    float method = -1;
+    [HideInInspector] public float Width = 0;
+    float frameTime = -1;
 
     public Level() { }
 
@@ -231,7 +231,7 @@ public class Level : MonoBehaviour {
         pref = (GameObject)Resources.Load("ObjectBasic", typeof(GameObject));
         objP = transform;
         objP.gameObject.isStatic = true;
-        method = GlobalCode.Atlas.Count;
+        frameTime = GlobalCode.Atlas.Count;
         // The loop bound simplifies to 13, so 13 foreground panels are made. A ShiftBack of 0
         // makes the modulo throw.
         for (int i = 0; i < GlobalCode.Atlas.Count - shiftToTexLevel - ShiftBack; i++) {
@@ -242,7 +242,7 @@ public class Level : MonoBehaviour {
                        
         }
 
-        Weight = 1064.96f;
+        Width = 1064.96f;
     }
 
     public void LoadGraphObj(int Tex, Vector3 offset, string name) {
@@ -256,10 +256,10 @@ public class Level : MonoBehaviour {
     }
 
     void Update() {
-        // Frame time measured in units of 1/60 s, so 60 / method gives frames per second.
-        method = (Time.deltaTime * 60);
+        // Frame time measured in units of 1/60 s, so 60 / frameTime gives frames per second.
+        frameTime = (Time.deltaTime * 60);
     }
     void OnGUI() {
-        GUI.Label(new Rect(5,5,30,30),((int)(60/method)).ToString());
+        GUI.Label(new Rect(5,5,30,30),((int)(60/frameTime)).ToString());
     }
 }

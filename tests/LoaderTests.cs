@@ -45,7 +45,7 @@ public class LoaderTests : Game {
         Assert.NotNull(level.FindChild("Level_12"));
         Assert.Equal(GlobalCode.objectShift + 13 + 1, level.FindChild("Level_Back_3").GetComponent<Sprite_mesh>().animFrame[0]);
         Assert.Equal(16, level.GetComponent<MeshCollider>().sharedMesh.vertices.Length);
-        Assert.Equal(1064.96f, level.GetComponent<Level>().Weight);
+        Assert.Equal(1064.96f, level.GetComponent<Level>().Width);
         Assert.NotNull(Drawn("Label", "60"));
         Assert.NotNull(player);
         Assert.Equal(14, GameObject.Find("Objects").transform.childCount);
