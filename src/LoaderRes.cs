@@ -31,31 +31,31 @@ public class LoaderRes : MonoBehaviour {
     {
         UnityEngine.Object[] objs = Resources.LoadAll("Assets_Packed/Pref",typeof(Transform));
        
-        foreach (Transform te in objs)
-            GlobalCode.objects.Add(te);
+        foreach (Transform prefab in objs)
+            GlobalCode.objects.Add(prefab);
     }
 
     //Загрузка файлов
     public void LoadedNote(string filesLoad)
     {
-        TextAsset fem;
+        TextAsset asset;
 
         //Файл состояния уровня
-        fem = (TextAsset)Resources.Load("Assets_Packed/" + filesLoad, typeof(TextAsset));
+        asset = (TextAsset)Resources.Load("Assets_Packed/" + filesLoad, typeof(TextAsset));
 
-        if (!fem)
+        if (!asset)
         {
             error = errorType = "Error Load MapFile";
             return;
         }
 
-        string[] pam = fem.text.Split('\n');
+        string[] lines = asset.text.Split('\n');
 
-        foreach (string te in pam)
+        foreach (string line in lines)
         {
             // Same rule as the bundle loader: each kept line loses its last character.
-            if (te != "END")
-                forLoad.Add(te.Remove(te.Length - 1));
+            if (line != "END")
+                forLoad.Add(line.Remove(line.Length - 1));
         }
 
         //Файл расположения монеток
@@ -78,10 +78,10 @@ public class LoaderRes : MonoBehaviour {
         }
 
         //Файл карты текстур
-        fem = (TextAsset)Resources.Load(forLoad[2], typeof(TextAsset));
+        asset = (TextAsset)Resources.Load(forLoad[2], typeof(TextAsset));
 
-        if (fem)
-            AtlasNames = fem.text.Split('\n');
+        if (asset)
+            AtlasNames = asset.text.Split('\n');
         else
         {
             error = errorType = "Error Load AtlasMapFile";
@@ -114,40 +114,40 @@ public class LoaderRes : MonoBehaviour {
             return -2;
         }
 
-        string[] pam = textasset.text.Split('\n');
+        string[] lines = textasset.text.Split('\n');
 
-        for (int a = 0; a < pam.Length - 1; a++)
+        for (int a = 0; a < lines.Length - 1; a++)
         {
-            string name = pam[a].Remove(pam[a].Length - 1);
+            string line = lines[a].Remove(lines[a].Length - 1);
 
-            switch (name)
+            switch (line)
             {
                 case "Texture":
                     {
-                        string na = String.Empty;
+                        string name = String.Empty;
                         Rect rect = new Rect(0, 0, 1, 1);
-                        Vector2 tex1 = Vector2.zero;
-                        Vector2 tex2 = Vector2.zero;
+                        Vector2 scale = Vector2.zero;
+                        Vector2 offset = Vector2.zero;
 
-                        na = pam[a + 1].Remove(pam[a + 1].Length - 1); //Имя текстуры
+                        name = lines[a + 1].Remove(lines[a + 1].Length - 1); //Имя текстуры
 
-                        string[] vek = pam[a + 2].Split(',');
+                        string[] values = lines[a + 2].Split(',');
 
-                        rect.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Координаты
-                        rect.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
-                        rect.width = float.Parse(vek[2], CultureInfo.InvariantCulture); //Размер
-                        rect.height = float.Parse(vek[3], CultureInfo.InvariantCulture);
+                        rect.x = float.Parse(values[0], CultureInfo.InvariantCulture); //Координаты
+                        rect.y = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        rect.width = float.Parse(values[2], CultureInfo.InvariantCulture); //Размер
+                        rect.height = float.Parse(values[3], CultureInfo.InvariantCulture);
 
-                        vek = pam[a + 3].Split(',');
+                        values = lines[a + 3].Split(',');
 
-                        tex1.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Установка полей
-                        tex1.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
+                        scale.x = float.Parse(values[0], CultureInfo.InvariantCulture); //Установка полей
+                        scale.y = float.Parse(values[1], CultureInfo.InvariantCulture);
 
-                        tex2.x = float.Parse(vek[2], CultureInfo.InvariantCulture);
-                        tex2.y = float.Parse(vek[3], CultureInfo.InvariantCulture);
+                        offset.x = float.Parse(values[2], CultureInfo.InvariantCulture);
+                        offset.y = float.Parse(values[3], CultureInfo.InvariantCulture);
 
                         //Добавление элемента атласа
-                        GlobalCode.Atlas.Add(new TextureAtlas(na, GlobalCode.materials.Count-1,rect,tex1*GlobalCode.scale_world,tex2* GlobalCode.scale_world));
+                        GlobalCode.Atlas.Add(new TextureAtlas(name, GlobalCode.materials.Count-1,rect,scale*GlobalCode.scale_world,offset* GlobalCode.scale_world));
                         a += 3;
                         break;
                     }
@@ -210,12 +210,12 @@ public class LoaderRes : MonoBehaviour {
             // Entries from stage 6 on load one per frame while no error is set.
             if (loadIDpos >= 6 && errorType == string.Empty && loadID < AtlasNames.Length)
             {
-                string pam = AtlasNames[loadID];
+                string atlasName = AtlasNames[loadID];
 
-                if (pam != "END")
+                if (atlasName != "END")
                 {
-                    pam = AtlasNames[loadID].Remove(AtlasNames[loadID].Length - 1);
-                    int chek = Loaded(pam);
+                    atlasName = AtlasNames[loadID].Remove(AtlasNames[loadID].Length - 1);
+                    int chek = Loaded(atlasName);
                     if(loadID == 0) GlobalCode.objectShift = chek;
                     if (chek == -1)     error = errorType = "Error Load Texture";
                     if (chek == -2)     error = errorType = "Error Load Text";

@@ -34,19 +34,19 @@ public class Loader : MonoBehaviour
     public void LoadedObj()
     {
         UnityEngine.Object[] objs = assets.LoadAll(typeof(Transform));
-        foreach (Transform te in objs)
-            GlobalCode.objects.Add(te);
+        foreach (Transform prefab in objs)
+            GlobalCode.objects.Add(prefab);
     }
 
     //Загрузка файлов
     public void LoadedNote(string filesLoad)
     {
-        TextAsset fem;
+        TextAsset asset;
 
         //Файл состояния уровня
-        fem = (TextAsset)assets.Load(filesLoad, typeof(TextAsset));
+        asset = (TextAsset)assets.Load(filesLoad, typeof(TextAsset));
 
-        if (!fem)
+        if (!asset)
         {
             // Setting both fields makes the message visible and stops Update from advancing the
             // stage counter.
@@ -57,14 +57,14 @@ public class Loader : MonoBehaviour
         // Each line is assumed to end with one extra character (the carriage return of CRLF text),
         // which Remove strips; a line with no trailing character would lose its last real letter
         // instead.
-        string[] pam = fem.text.Split('\n');
+        string[] lines = asset.text.Split('\n');
 
-        foreach (string te in pam)
+        foreach (string line in lines)
         {
             // Only an exact "END" line is skipped; with CRLF endings it would read "END\r" and be
             // added too.
-            if (te != "END")
-                forLoad.Add(te.Remove(te.Length - 1));
+            if (line != "END")
+                forLoad.Add(line.Remove(line.Length - 1));
         }
 
         //Файл расположения монеток
@@ -86,11 +86,11 @@ public class Loader : MonoBehaviour
         }
 
         //Файл карты текстур
-        fem = (TextAsset)assets.Load(forLoad[2], typeof(TextAsset));
+        asset = (TextAsset)assets.Load(forLoad[2], typeof(TextAsset));
 
         // AtlasNames keeps its trailing characters here; Update strips them one entry at a time.
-        if (fem)
-            AtlasNames = fem.text.Split('\n');
+        if (asset)
+            AtlasNames = asset.text.Split('\n');
         else
         {
             error = errorType = "Error Load AtlasMapFile";
@@ -126,43 +126,43 @@ public class Loader : MonoBehaviour
             return -2;
         }
 
-        string[] pam = textasset.text.Split('\n');
+        string[] lines = textasset.text.Split('\n');
 
         // The last split piece is skipped, as it is the empty tail after the final newline.
-        for (int a = 0; a < pam.Length - 1; a++)
+        for (int a = 0; a < lines.Length - 1; a++)
         {
-            string name = pam[a].Remove(pam[a].Length - 1);
+            string line = lines[a].Remove(lines[a].Length - 1);
 
-            switch (name)
+            switch (line)
             {
                 case "Texture":
                     {
-                        string na = String.Empty;
+                        string name = String.Empty;
                         Rect rect = new Rect(0, 0, 1, 1);
-                        Vector2 tex1 = Vector2.zero;
-                        Vector2 tex2 = Vector2.zero;
+                        Vector2 scale = Vector2.zero;
+                        Vector2 offset = Vector2.zero;
 
                         // A "Texture" block spans four lines: marker, name, then "x,y,w,h", then
                         // "x1,y1,x2,y2".
-                        na = pam[a + 1].Remove(pam[a + 1].Length - 1); //Имя текстуры
+                        name = lines[a + 1].Remove(lines[a + 1].Length - 1); //Имя текстуры
 
-                        string[] vek = pam[a + 2].Split(',');
+                        string[] values = lines[a + 2].Split(',');
 
-                        rect.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Координаты
-                        rect.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
-                        rect.width = float.Parse(vek[2], CultureInfo.InvariantCulture); //Размер
-                        rect.height = float.Parse(vek[3], CultureInfo.InvariantCulture);
+                        rect.x = float.Parse(values[0], CultureInfo.InvariantCulture); //Координаты
+                        rect.y = float.Parse(values[1], CultureInfo.InvariantCulture);
+                        rect.width = float.Parse(values[2], CultureInfo.InvariantCulture); //Размер
+                        rect.height = float.Parse(values[3], CultureInfo.InvariantCulture);
 
-                        vek = pam[a + 3].Split(',');
+                        values = lines[a + 3].Split(',');
 
-                        tex1.x = float.Parse(vek[0], CultureInfo.InvariantCulture); //Установка полей
-                        tex1.y = float.Parse(vek[1], CultureInfo.InvariantCulture);
+                        scale.x = float.Parse(values[0], CultureInfo.InvariantCulture); //Установка полей
+                        scale.y = float.Parse(values[1], CultureInfo.InvariantCulture);
 
-                        tex2.x = float.Parse(vek[2], CultureInfo.InvariantCulture);
-                        tex2.y = float.Parse(vek[3], CultureInfo.InvariantCulture);
+                        offset.x = float.Parse(values[2], CultureInfo.InvariantCulture);
+                        offset.y = float.Parse(values[3], CultureInfo.InvariantCulture);
 
                         //Добавление элемента атласа
-                        GlobalCode.Atlas.Add(new TextureAtlas(na, GlobalCode.materials.Count - 1, rect, tex1 * GlobalCode.scale_world, tex2 * GlobalCode.scale_world));
+                        GlobalCode.Atlas.Add(new TextureAtlas(name, GlobalCode.materials.Count - 1, rect, scale * GlobalCode.scale_world, offset * GlobalCode.scale_world));
                         // Together with the loop increment this skips the three data lines, so the
                         // next marker is read.
                         a += 3;
@@ -227,12 +227,12 @@ public class Loader : MonoBehaviour
                 // sequence where it stopped.
                 if (loadIDpos >= 4 && errorType == string.Empty && loadID < AtlasNames.Length)
                 {
-                    string pam = AtlasNames[loadID];
+                    string atlasName = AtlasNames[loadID];
 
-                    if (pam != "END")
+                    if (atlasName != "END")
                     {
-                        pam = AtlasNames[loadID].Remove(AtlasNames[loadID].Length - 1);
-                        int chek = Loaded(pam);
+                        atlasName = AtlasNames[loadID].Remove(AtlasNames[loadID].Length - 1);
+                        int chek = Loaded(atlasName);
                         if (loadID == 0) GlobalCode.objectShift = chek;
                         if (chek == -1) error = errorType = "Error Load Texture";
                         if (chek == -2) error = errorType = "Error Load Text";
