@@ -18,12 +18,12 @@ public class Vagon : MonoBehaviour{
 	public int pos = 0;
 	void OnDrawGizmos () {
 		Gizmos.color = Color.green;
-		Vector3 trspose = transform.position;
+		Vector3 point = transform.position;
 		if (Xposs.Count > 0) {
 			foreach (float pos in Xposs) {
-				trspose = transform.position;
-				trspose[0] = pos;
-				Gizmos.DrawWireSphere (trspose, 0.5f);
+				point = transform.position;
+				point[0] = pos;
+				Gizmos.DrawWireSphere (point, 0.5f);
 			}
 		}
 	}
@@ -60,35 +60,35 @@ public class Vagon : MonoBehaviour{
 			}
 		}
 		RaycastHit raycasthit;
-		Vector3 vctors;
+		Vector3 origin;
 		contact = 0;
 		// Two rays go down from points 2.5 units either side of the centre, each up to 2.75 long;
 		// a miss counts as distance 5.
-		vctors = transform.TransformPoint (RayPos [0]);
-		if (Physics.Raycast (vctors, -transform.up, out raycasthit, RayTo.magnitude, mask.value)) {
+		origin = transform.TransformPoint (RayPos [0]);
+		if (Physics.Raycast (origin, -transform.up, out raycasthit, RayTo.magnitude, mask.value)) {
 			vecT = raycasthit.distance;
-			Debug.DrawLine (vctors, raycasthit.point);
+			Debug.DrawLine (origin, raycasthit.point);
 			Pos[0]=raycasthit.point;
 			VerT = raycasthit.distance;
 			contact +=1;
 		} else {
 			
-			Pos[0] = vctors - transform.up*RayTo.magnitude;
+			Pos[0] = origin - transform.up*RayTo.magnitude;
 			vecT = 5;
 			VerT = 5;
 		}
 		
 
-		vctors = transform.TransformPoint (RayPos [1]);
-		if (Physics.Raycast (vctors, -transform.up, out raycasthit, RayTo.magnitude, mask.value)) {
+		origin = transform.TransformPoint (RayPos [1]);
+		if (Physics.Raycast (origin, -transform.up, out raycasthit, RayTo.magnitude, mask.value)) {
 			// vecT is the left distance minus the right one, and this tilt drives the rotation.
 			vecT -= raycasthit.distance;
-			Debug.DrawLine (vctors, raycasthit.point);
+			Debug.DrawLine (origin, raycasthit.point);
 			VerT += raycasthit.distance;
 			Pos[1]=raycasthit.point;
 			contact +=1;
 		} else {
-			Pos[1] = vctors - transform.up*RayTo.magnitude;
+			Pos[1] = origin - transform.up*RayTo.magnitude;
 			vecT -= 5;
 			VerT += 5;
 		}

@@ -27,14 +27,14 @@ public class Menu : MonoBehaviour {
 
 
 
-        Vector2 pam = Vector2.zero;
+        Vector2 scale = Vector2.zero;
 
         // Example: a 1600 wide screen gives a factor of 2, so the first button starts at x 600.
-        pam[0] = (float)Screen.width / 800;
-        pam[1] = (float)Screen.height / 480;
+        scale[0] = (float)Screen.width / 800;
+        scale[1] = (float)Screen.height / 480;
 
-        tch.Set_rect(0, (int)(rects[0].x * pam[0]), (int)(rects[0].y * pam[1]), (int)(rects[0].width * pam[0]), (int)(rects[0].height * pam[1]));
-        tch.Set_rect(1, (int)(rects[1].x * pam[0]), (int)(rects[1].y * pam[1]), (int)(rects[1].width * pam[0]), (int)(rects[1].height * pam[1]));
+        tch.Set_rect(0, (int)(rects[0].x * scale[0]), (int)(rects[0].y * scale[1]), (int)(rects[0].width * scale[0]), (int)(rects[0].height * scale[1]));
+        tch.Set_rect(1, (int)(rects[1].x * scale[0]), (int)(rects[1].y * scale[1]), (int)(rects[1].width * scale[0]), (int)(rects[1].height * scale[1]));
 
         tch.Reset();
         Resources.UnloadUnusedAssets();

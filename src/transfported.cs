@@ -18,11 +18,11 @@ public class transfported : MonoBehaviour {
 		
 	}
 	void OnDrawGizmos () {
-		foreach (Transform thnjgs in objects) {
-			if(thnjgs != null){
+		foreach (Transform trans in objects) {
+			if(trans != null){
 				Gizmos.DrawSphere(transform.position,0.5f);
-				Gizmos.DrawSphere(thnjgs.position,0.5f);
-				Gizmos.DrawLine(transform.position,thnjgs.position);
+				Gizmos.DrawSphere(trans.position,0.5f);
+				Gizmos.DrawLine(transform.position,trans.position);
 			}
 			Gizmos.DrawRay(transform.position,new Vector2(Mathf.Cos((angle-90)*Mathf.PI/180)*10,Mathf.Sin((angle-90)*Mathf.PI/180)*10));
 			Gizmos.DrawRay(transform.position,new Vector2(-Mathf.Cos((angle-90)*Mathf.PI/180)*10,Mathf.Sin((angle-90)*Mathf.PI/180)*10));
